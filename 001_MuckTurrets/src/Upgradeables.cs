@@ -1,0 +1,13 @@
+namespace MuckTurrets
+{
+    public enum Upgradeables
+    {
+        Iron,
+        Gold,
+        Mithril,
+        Adamantite,
+        Obamium,
+        Chunkium
+
+    }
+}

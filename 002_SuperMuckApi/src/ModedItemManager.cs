@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using HarmonyLib;
+using UnityEngine;
+
+namespace SuperMuckApi
+{
+	[HarmonyPatch]
+	public static class ModedItemManager
+	{
+		public static readonly List<ModdedItem> moddedItems = new List<ModdedItem>();
+
+		public static InventoryItem RegisterItem(ModdedItem item)
+		{
+			ModdedItem craftable = ScriptableObject.CreateInstance<ModdedItem>();
+			craftable.Copy(item, 1);
+			craftable.craftRequirement = item.craftRequirement;
+			craftable.craftingType = item.craftingType;
+			craftable.tab = item.tab;
+
+			craftable.id = moddedItems.Count;
+			moddedItems.Add(craftable);
+			return craftable;
+		}
+
+		[HarmonyPatch(typeof(ItemManager), "InitAllItems")]
+		[HarmonyPostfix]
+		static void InitAllItems()
+		{
+			foreach (ModdedItem item in moddedItems)
+			{
+				item.id = ItemManager.Instance.allItems.Count;
+				InventoryItem.CraftRequirement[] craftRequirements = new InventoryItem.CraftRequirement[item.craftRequirement.Count];
+				int i = 0;
+				foreach (ModdedCraftRequirement requirement in item.craftRequirement)
+				{
+					InventoryItem.CraftRequirement moddedItem = new InventoryItem.CraftRequirement();
+					moddedItem.item = ItemManager.Instance.GetItemByName(requirement.name);
+					moddedItem.amount = requirement.amount;
+					craftRequirements[i] = moddedItem;
+					i++;
+				}
+				item.requirements = craftRequirements;
+
+				ItemManager.Instance.allItems.Add(item.id, item);
+			}
+		}
+		
+		[HarmonyPatch(typeof(CraftingUI), "Awake")]
+		[HarmonyPostfix]
+		private static void CraftingPostfix(CraftingUI __instance)
+		{
+			foreach (ModdedItem moddedItem in moddedItems)
+			{
+				if (moddedItem.craftingType.ToString() == __instance.name)
+				{
+					if (moddedItem.craftable)
+					{
+						InventoryItem[] oldItems =__instance.tabs[moddedItem.tab].items;
+						InventoryItem[] newItems = new InventoryItem[oldItems.Length + 1];
+						oldItems.CopyTo(newItems, 0);
+						newItems[oldItems.Length] = ItemManager.Instance.allItems[moddedItem.id];
+						__instance.tabs[moddedItem.tab].items = newItems;
+					}
+				}
+			}
+		}
+
+		[HarmonyPatch(typeof(InventoryUI), "AddItemToInventory")]
+		[HarmonyPostfix]
+		static void AddItemToInventoryPostfix(InventoryItem item)
+		{
+			foreach (ModdedItem moddedItem in moddedItems)
+			{
+				if (moddedItem.craftable)
+				{
+					foreach (ModdedCraftRequirement moddedItemCraftRequirement in moddedItem.craftRequirement)
+					{
+						if (moddedItemCraftRequirement.name == item.name)
+                    	{
+                    		UiEvents.Instance.CheckProcessedItem(moddedItem.id);
+                    	}
+					}
+				}
+			}
+		}
+	}
+}
