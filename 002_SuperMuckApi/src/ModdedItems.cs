@@ -92,6 +92,12 @@ namespace SuperMuckApi
 	{
 		Handcrafting,
 		WorkbenchNew,
-		AnvilNew
+		AnvilNew,
+		building
+	}
+
+	public enum CraftingTab
+	{
+		Equipment
 	}
 }
