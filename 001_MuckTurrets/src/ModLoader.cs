@@ -26,6 +26,7 @@ namespace MuckTurrets
 
             ModedItemManager.RegisterItem(new TurretItem());
             ModedItemManager.RegisterItem(new TurretAmmoItem());
+            CommandManager.RegisterCommand("give", Give);
         }
 
         public static void Give(string[] Args)
