@@ -4,6 +4,7 @@ using System.Linq;
 using BepInEx;
 using MuckTurrets;
 using MuckUpgradeBuildings;
+using SuperMuckApi;
 using TMPro;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -21,7 +22,7 @@ foreach (string message in new[] { "/give Turret 1", "/give Turret_Ammo 20" })
 }
 
 CraftingUI station = Object.FindObjectsOfType<CraftingUI>().First(ui => ui.name == "building");
-Console.WriteLine("Building station, Equipment tab: " + string.Join(", ", station.tabs[0].items.Select(item => item.name)));
+Console.WriteLine("Building station, Equipment tab: " + string.Join(", ", station.tabs[(int)CraftingTab.Equipment].items.Select(item => item.name)));
 
 InventoryCell turretCell = InventoryUI.Instance.allCells.First(cell => cell.currentItem?.name == "Turret");
 GameObject turret = Object.Instantiate(turretCell.currentItem.prefab);

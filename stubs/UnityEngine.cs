@@ -246,7 +246,7 @@ namespace UnityEngine
         }
     }
 
-    // The engine's loop, the host's part: each frame, Update on every component in the scene that has one,
+    // The engine's loop, the host's part: each frame, Update on every MonoBehaviour in the scene that has one,
     // then the coroutines whose WaitForSeconds has run out.
     public static class Engine
     {
@@ -257,10 +257,10 @@ namespace UnityEngine
         public static void Frame(float deltaTime)
         {
             time += deltaTime;
-            foreach (Component component in scene.SelectMany(gameObject => gameObject.components).ToList())
+            foreach (MonoBehaviour behaviour in scene.SelectMany(gameObject => gameObject.components).OfType<MonoBehaviour>().ToList())
             {
-                if (!component.destroyed)
-                    Send(component, "Update");
+                if (!behaviour.destroyed)
+                    Send(behaviour, "Update");
             }
             foreach (var coroutine in coroutines.Where(coroutine => coroutine.resume <= time).ToList())
             {
