@@ -88,7 +88,6 @@ public class ItemManager : MonoBehaviour
             InventoryItem item = ScriptableObject.CreateInstance<InventoryItem>();
             item.name = names[i];
             item.id = 66 + i;
-            item.stackable = true;
             allItems.Add(item.id, item);
         }
     }
@@ -243,8 +242,7 @@ public static class Game
         foreach (string station in new[] { "Handcrafting", "WorkbenchNew", "AnvilNew", "building" })
             new GameObject(station).AddComponent<CraftingUI>();
 
-        HitableTree tree = new GameObject("Tree").AddComponent<HitableTree>();
-        tree.hp = tree.maxHp = 100;
+        new GameObject("Tree").AddComponent<HitableTree>();
         ResourceManager.Instance.list.Add(0, new GameObject("Rock"));
         ChestManager.Instance.chests.Add(0, new GameObject("Chest").AddComponent<Chest>());
     }
