@@ -27,7 +27,7 @@ Console.WriteLine("Building station, Equipment tab: " + string.Join(", ", statio
 InventoryCell turretCell = InventoryUI.Instance.allCells.First(cell => cell.currentItem?.name == "Turret");
 GameObject turret = Object.Instantiate(turretCell.currentItem.prefab);
 turretCell.RemoveItem();
-turret.transform.position = Camera.current.transform.position + new Vector3(0, 0, 5);
+turret.transform.position = Camera.main.transform.position + new Vector3(0, 0, 5);
 TurretAI ai = turret.GetComponent<TurretAI>();
 TextMeshProUGUI ammoText = turret.transform.Find("Text/AmmoText").GetComponent<TextMeshProUGUI>();
 Console.WriteLine($"Built {turret.name} from the inventory's Turret at {turret.transform.position}, {ai.hitable.hp}/{ai.hitable.maxHp} hp");

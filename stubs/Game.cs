@@ -139,7 +139,7 @@ public class PlayerStatus : MonoBehaviour
     private void Awake()
     {
         Instance = this;
-        Camera.current = gameObject.AddComponent<Camera>();
+        Camera.main = gameObject.AddComponent<Camera>();
     }
 
     private void Update() { }

@@ -154,7 +154,8 @@ namespace UnityEngine
     public class Material : Object { }
     public class MeshRenderer : Component { public Material material; }
     public class Collider : Component { public float radius = 0.5f; }
-    public class Camera : Component { public static Camera current; }
+    public class Camera : Component { public static Camera main; }
+    public static class Mathf { public static int Min(int a, int b) => Math.Min(a, b); }
     public struct RaycastHit { public Collider collider; }
 
     public class WaitForSeconds

@@ -15,7 +15,8 @@ static class Host
     static Host()
     {
         Chainloader.Start(AppContext.BaseDirectory, "SuperMuckApi.dll", "MuckTurrets.dll");
-        ModedItemManager.RegisterItem(new ModdedItem { name = "Sign", craftable = false, craftingType = CraftingType.building, craftRequirement = { new ModdedCraftRequirement("Rock", 1) } });
+        ModedItemManager.RegisterItem(new ModdedItem { name = "Sign", craftable = false, craftingType = CraftingType.building, craftRequirement = { new ModdedCraftRequirement("Rock", 1), new ModdedCraftRequirement("Post", 1) } });
+        ModedItemManager.RegisterItem(new ModdedItem { name = "Post", craftable = false });
         Game.Start();
     }
 

@@ -67,8 +67,8 @@ public class MuckTurretsTests
         InventoryCell ammo = InventoryUI.Instance.allCells[0], bar = InventoryUI.Instance.allCells[1];
         void RightClick(InventoryCell selected, float x)
         {
-            Camera.current.transform.position = new Vector3(x, 0, 0);
-            Camera.current.transform.forward = new Vector3(0, 0, 1);
+            Camera.main.transform.position = new Vector3(x, 0, 0);
+            Camera.main.transform.forward = new Vector3(0, 0, 1);
             Hotbar.Instance.currentItem = selected?.currentItem;
             Input.PressMouseButton(1);
             Host.Frames(1);
@@ -88,12 +88,19 @@ public class MuckTurretsTests
     {
         TurretAI turret = Host.Build(new Vector3(4000, 0, 0));
         Host.Mob(MobType.MobBehaviour.Neutral, new Vector3(4005, 0, 0));
-        Host.Mob(MobType.MobBehaviour.Aggressive, new Vector3(4025, 0, 0));
+        HitableMob mob = Host.Mob(MobType.MobBehaviour.Aggressive, new Vector3(4025, 0, 0));
         Host.Frames(1);
         Assert.Null(turret.target);
         HitableMob boss = Host.Mob(MobType.MobBehaviour.BossSpawnsAdds, new Vector3(4010, 0, 0), boss: true);
         Host.Frames(1);
         Assert.Equal((boss, null), (turret.bossTarget, turret.target));
+        boss.transform.position = new Vector3(4030, 0, 0);
+        mob.transform.position = new Vector3(4015, 0, 0);
+        Host.Frames(1);
+        Assert.Equal((null, mob), (turret.bossTarget, turret.target));
+        mob.transform.position = new Vector3(4025, 0, 0);
+        Host.Frames(1);
+        Assert.Null(turret.target);
     }
 
     [Fact]

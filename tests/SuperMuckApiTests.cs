@@ -52,7 +52,7 @@ public class SuperMuckApiTests
             Assert.Same(item, ItemManager.Instance.GetItemByName(item.name));
         ModdedItem sign = (ModdedItem)ItemManager.Instance.GetItemByName("Sign");
         Assert.Equal(CraftingType.building, sign.craftingType);
-        Assert.Same(ItemManager.Instance.GetItemByName("Rock"), sign.requirements.Single().item);
+        Assert.Equal(new[] { ItemManager.Instance.GetItemByName("Rock"), ItemManager.Instance.GetItemByName("Post") }, sign.requirements.Select(requirement => requirement.item));
     }
 
     [Fact]

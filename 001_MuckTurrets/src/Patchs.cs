@@ -14,7 +14,7 @@ namespace MuckTurrets
             if (Input.GetMouseButtonDown(1))
             {
                 RaycastHit hit;
-                if (Physics.Raycast(Camera.current.transform.position, Camera.current.transform.forward, out hit, 10f))
+                if (Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out hit, 10f))
                 {
                     if (hit.collider.name.Contains("Turret"))
                     {

@@ -65,6 +65,10 @@ namespace MuckTurrets
             {
                 Destroy(gameObject);
             }
+            if (bossTarget != null && Vector3.Distance(bossTarget.transform.position, transform.position) > Distance)
+                bossTarget = null;
+            if (target != null && Vector3.Distance(target.transform.position, transform.position) > Distance)
+                target = null;
             if (bossTarget != null)
             {
                 if (Ammo > 0)
@@ -148,7 +152,7 @@ namespace MuckTurrets
         }
         public override void repair()
         {
-            hitable.hp += 20;
+            hitable.hp = Mathf.Min(hitable.hp + 20, hitable.maxHp);
         }
         public override void destroy()
         {

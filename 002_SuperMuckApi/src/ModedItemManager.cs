@@ -29,6 +29,10 @@ namespace SuperMuckApi
 			foreach (ModdedItem item in moddedItems)
 			{
 				item.id = ItemManager.Instance.allItems.Count;
+				ItemManager.Instance.allItems.Add(item.id, item);
+			}
+			foreach (ModdedItem item in moddedItems)
+			{
 				InventoryItem.CraftRequirement[] craftRequirements = new InventoryItem.CraftRequirement[item.craftRequirement.Count];
 				int i = 0;
 				foreach (ModdedCraftRequirement requirement in item.craftRequirement)
@@ -40,8 +44,6 @@ namespace SuperMuckApi
 					i++;
 				}
 				item.requirements = craftRequirements;
-
-				ItemManager.Instance.allItems.Add(item.id, item);
 			}
 		}
 		
