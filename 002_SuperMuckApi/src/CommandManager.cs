@@ -24,7 +24,7 @@ namespace SuperMuckApi
 		
 		[HarmonyPatch(typeof(ChatBox), "Awake")]
 		[HarmonyPostfix]
-		static void Start(ChatBox __instance)
+		static void Awake(ChatBox __instance)
 		{
 			foreach (string muckCommand in __instance.commands)
 			{
@@ -54,7 +54,7 @@ namespace SuperMuckApi
 		
 		[HarmonyPatch(typeof(Commands), "PredictCommands")]
 		[HarmonyPrefix]
-		public static bool PreditCommands(Commands __instance, ref string ___suggestedText)
+		public static bool PredictCommands(Commands __instance, ref string ___suggestedText)
 		{
 			if (!ChatBox.Instance.typing)
 			{
@@ -72,42 +72,41 @@ namespace SuperMuckApi
 			if (inputFieldText.Length < 1)
 				return false;
 			
-			string text = inputFieldText.Split(' ').Last();
-			if (text.Length < 1)
+			string lastWord = inputFieldText.Split(' ').Last();
+			if (lastWord.Length < 1)
 				return false;
 
-			string text2 = text[0].ToString() ?? "";
-			string remainingText = text.Remove(0, 1);
+			string firstChar = lastWord[0].ToString();
+			string remainingText = lastWord.Remove(0, 1);
 			
-			if (text2 == "/")
+			if (firstChar == "/")
 			{
 				foreach (string command in Commands)
 				{
 					if (command.StartsWith(remainingText))
 					{
 						___suggestedText = inputFieldText;
-						int num = command.Length - remainingText.Length;
-						___suggestedText += command.Substring(command.Length - num);
+						___suggestedText += command.Substring(remainingText.Length);
 						return false;
 					}
 				}
 			}
 			
 			
-			int num2 = inputFieldText.IndexOf(" ", System.StringComparison.Ordinal) + 1;
-			string substring = inputFieldText.Substring(num2);
-			string[] array = inputFieldText.Split();
-			if (array.Length < 2)
+			int nameStart = inputFieldText.IndexOf(" ", StringComparison.Ordinal) + 1;
+			string typedName = inputFieldText.Substring(nameStart);
+			string[] words = inputFieldText.Split();
+			if (words.Length < 2)
 			{
 				return false;
 			}
-			if (array[0] == "/kick")
+			if (words[0] == "/kick")
 			{
 				foreach (Client client in Server.clients.Values)
 				{
-					if (client != null && client.player != null && client.player.username.ToLower().Contains(substring.ToLower()))
+					if (client != null && client.player != null && client.player.username.ToLower().Contains(typedName.ToLower()))
 					{
-						___suggestedText = array[0] + " ";
+						___suggestedText = words[0] + " ";
 						___suggestedText += client.player.username;
 						break;
 					}
