@@ -11,15 +11,15 @@ namespace SuperMuckApi
 
 		public static InventoryItem RegisterItem(ModdedItem item)
 		{
-			ModdedItem craftable = ScriptableObject.CreateInstance<ModdedItem>();
-			craftable.Copy(item, 1);
-			craftable.craftRequirement = item.craftRequirement;
-			craftable.craftingType = item.craftingType;
-			craftable.tab = item.tab;
+			ModdedItem registeredItem = ScriptableObject.CreateInstance<ModdedItem>();
+			registeredItem.Copy(item, 1);
+			registeredItem.craftRequirement = item.craftRequirement;
+			registeredItem.craftingType = item.craftingType;
+			registeredItem.tab = item.tab;
 
-			craftable.id = moddedItems.Count;
-			moddedItems.Add(craftable);
-			return craftable;
+			registeredItem.id = moddedItems.Count;
+			moddedItems.Add(registeredItem);
+			return registeredItem;
 		}
 
 		[HarmonyPatch(typeof(ItemManager), "InitAllItems")]
@@ -37,10 +37,10 @@ namespace SuperMuckApi
 				int i = 0;
 				foreach (ModdedCraftRequirement requirement in item.craftRequirement)
 				{
-					InventoryItem.CraftRequirement moddedItem = new InventoryItem.CraftRequirement();
-					moddedItem.item = ItemManager.Instance.GetItemByName(requirement.name);
-					moddedItem.amount = requirement.amount;
-					craftRequirements[i] = moddedItem;
+					InventoryItem.CraftRequirement craftRequirement = new InventoryItem.CraftRequirement();
+					craftRequirement.item = ItemManager.Instance.GetItemByName(requirement.name);
+					craftRequirement.amount = requirement.amount;
+					craftRequirements[i] = craftRequirement;
 					i++;
 				}
 				item.requirements = craftRequirements;
