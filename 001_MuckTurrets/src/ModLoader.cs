@@ -19,8 +19,8 @@ namespace MuckTurrets
             string path = Assembly.GetExecutingAssembly().Location;
             int index = path.LastIndexOf('\\') + 1;
 
-            string code = path.Substring(0, index);
-            string assetPath = code + "muckturrets";
+            string folder = path.Substring(0, index);
+            string assetPath = folder + "muckturrets";
 
             assetBundle = AssetBundle.LoadFromFile(assetPath);
 
