@@ -4,7 +4,7 @@ using UnityEngine;
 namespace MuckTurrets
 {
     [HarmonyPatch]
-    public class Patchs
+    public class Patches
     {
         [HarmonyPatch(typeof(PlayerStatus))]
         [HarmonyPatch("Update")]
