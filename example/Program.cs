@@ -49,7 +49,7 @@ Console.WriteLine($"Aggressive {type.name} 10 away shot dead: {mob == null} afte
 Upgradable building = turret.GetComponent<Upgradable>();
 Console.WriteLine($"Upgradable: {building.isUpgradable()}, to {building.getNextLevelName()} for {building.getUpgradeCost()} {building.getUpgradeItem()} (item {building.getUpgradeItemID()})");
 building.upgrade();
-Console.WriteLine($"Upgraded: {ai.upgradeables}, Head {ai.Head.GetComponent<MeshRenderer>().material.name}, damage {ai.Damage}, range {ai.Distance}, {building.getHitable().hp}/{building.getHitable().maxHp} hp");
+Console.WriteLine($"Upgraded: {ai.upgradeLevel}, Head {ai.Head.GetComponent<MeshRenderer>().material.name}, damage {ai.Damage}, range {ai.Distance}, {building.getHitable().hp}/{building.getHitable().maxHp} hp");
 Console.WriteLine($"Repairable: {building.isRepairable()}, for {building.getRepairCost()} {building.getRepairItem()} (item {building.getRepairItemID()})");
 building.repair();
 Console.WriteLine($"Repaired: {building.getHitable().hp}/{building.getHitable().maxHp} hp");

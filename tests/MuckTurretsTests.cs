@@ -147,7 +147,7 @@ public class MuckTurretsTests
         }
         Assert.False(turret.isUpgradable());
         turret.upgrade();
-        Assert.Equal((TurretUpgrades.Chunkium, 55), (turret.upgradeables, turret.Damage));
+        Assert.Equal((TurretUpgrades.Chunkium, 55), (turret.upgradeLevel, turret.Damage));
     }
 
     [Fact]

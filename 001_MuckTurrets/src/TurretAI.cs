@@ -19,7 +19,7 @@ namespace MuckTurrets
 
         public HitableMob target, bossTarget;
         public HitableTree hitable;
-        public TurretUpgrades upgradeables;
+        public TurretUpgrades upgradeLevel;
 
         private TextMeshProUGUI AmmoText;
         public void Awake()
@@ -118,7 +118,7 @@ namespace MuckTurrets
 
         public override void upgrade()
         {
-            switch (upgradeables)
+            switch (upgradeLevel)
             {
                 case TurretUpgrades.Iron:
                     Head.GetComponent<MeshRenderer>().material = ModLoader.assetBundle.LoadAsset<Material>("GoldMat");
@@ -141,9 +141,9 @@ namespace MuckTurrets
                     transform.Find("Base/Cube (1)").GetComponent<MeshRenderer>().material = ModLoader.assetBundle.LoadAsset<Material>("ChunkiumMat");
                     break;
             }
-            if (upgradeables != TurretUpgrades.Chunkium)
+            if (upgradeLevel != TurretUpgrades.Chunkium)
             {
-                upgradeables++;
+                upgradeLevel++;
                 Damage += 10;
                 Distance += 10;
                 hitable.maxHp += 20;
@@ -169,7 +169,7 @@ namespace MuckTurrets
         }
         public override bool isUpgradable()
         {
-            if (upgradeables == TurretUpgrades.Chunkium)
+            if (upgradeLevel == TurretUpgrades.Chunkium)
             {
                 return false;
             }
@@ -185,7 +185,7 @@ namespace MuckTurrets
         }
         public override int getRepairItemID()
         {
-            switch (upgradeables)
+            switch (upgradeLevel)
             {
                 case TurretUpgrades.Iron:
                     return 69;
@@ -208,7 +208,7 @@ namespace MuckTurrets
         }
         public override int getUpgradeItemID()
         {
-            switch (upgradeables)
+            switch (upgradeLevel)
             {
                 case TurretUpgrades.Iron:
                     return 68;
@@ -229,7 +229,7 @@ namespace MuckTurrets
         }
         public override string getNextLevelName()
         {
-            switch (upgradeables)
+            switch (upgradeLevel)
             {
                 case TurretUpgrades.Iron:
                     return "Gold bar";
@@ -247,7 +247,7 @@ namespace MuckTurrets
         }
         public override string getUpgradeItem()
         {
-            switch (upgradeables)
+            switch (upgradeLevel)
             {
                 case TurretUpgrades.Iron:
                     return "Gold bar";
@@ -264,7 +264,7 @@ namespace MuckTurrets
         }
         public override string getRepairItem()
         {
-            switch (upgradeables)
+            switch (upgradeLevel)
             {
                 case TurretUpgrades.Iron:
                     return "Iron bar";
